@@ -1,0 +1,35 @@
+using ComApi.ClassProject.Classes;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace ComApi.ClassProject.Operations
+{
+    /// <summary>
+    /// Sms_insreq.asp isteğinin XML'ini kurar.
+    /// </summary>
+    public class SmsInsert
+    {
+        /// <summary>
+        /// One SMS with the shared text of the first message, holding a TO for each message.
+        /// </summary>
+        public string CreateXmlForManyNumber(UserInfo userInfo, List<MessageContent> messages)
+        {
+            var request = messages.Count > 0 ? RequestXml.Create(userInfo) : null;
+            request?.Add(new XElement("SMS", new XAttribute("text", messages[0].Message),
+                messages.Select(RequestXml.To)));
+            return RequestXml.ToText(request);
+        }
+
+        /// <summary>
+        /// One SMS with its own text and a single TO for each message.
+        /// </summary>
+        public string CreateXmlForMultiMessage(UserInfo userInfo, List<MessageContent> messages)
+        {
+            var request = messages.Count > 0 ? RequestXml.Create(userInfo) : null;
+            request?.Add(messages.Select(message => new XElement("SMS",
+                new XAttribute("text", message.Message), RequestXml.To(message))));
+            return RequestXml.ToText(request);
+        }
+    }
+}
