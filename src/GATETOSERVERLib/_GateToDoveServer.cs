@@ -246,11 +246,7 @@ namespace GATETOSERVERLib
 
                                 }
                             }
-                            // This clears the insert ids collected from every batch just before
-                            // returning, so ResultOfInsert sees an empty list after a multi-batch
-                            // send.
                             messageList = new List<MessageContent>();
-                            messageInsertResponsesList = new List<MessageInsertResponses>();
                         }
                         else
                         {
@@ -306,11 +302,11 @@ namespace GATETOSERVERLib
                     {
                         if (messageList.Count > pack)
                         {
-                            // This always adds one, so an exact multiple runs one extra pass; the
-                            // pass takes zero items and still sends a request built from an empty
-                            // batch.
                             var packCount = messageList.Count / pack;
-                            packCount++;
+                            if (messageList.Count % pack != 0)
+                            {
+                                packCount++;
+                            }
                             for (var i = 0; i < packCount; i++)
                             {
                                 if (messageList.Count >= pack)
@@ -370,10 +366,9 @@ namespace GATETOSERVERLib
                         }
                         else
                         {
-                            // On this path messageList and the previous insert ids are not
-                            // cleared, so the queued messages remain for the next End.
                             smsXml =
                                 new SmsInsert().CreateXmlForMultiMessage(userInfo, messageList);
+                            messageList = new List<MessageContent>();
                             if (smsXml != "100")
                             {
                                 xmlDocument = new XmlDocument();

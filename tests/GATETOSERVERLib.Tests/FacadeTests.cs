@@ -202,5 +202,37 @@ namespace GATETOSERVERLib.Tests
             Assert.NotEqual("0", gate.ErrorString(0));
             Assert.Empty(Ids());
         }
+
+        [Fact]
+        public void OneTextOverPackKeepsTheIdsOfEveryBatch()
+        {
+            WriteIni(2);
+            Insert("Merhaba", "905551", "905552", "905553");
+            Assert.Equal(3, Ids().Count);
+        }
+
+        [Fact]
+        public void DifferentTextsOnAnExactMultipleOfPackSendNoEmptyBatch()
+        {
+            WriteIni(2);
+            for (var i = 0; i < 4; i++)
+            {
+                gate.SmsInsert("90555" + i, "Mesaj " + i, DateTime.Now);
+            }
+            gate.End();
+            Assert.Equal(0, gate.ErrorOccurred);
+            Assert.Equal(4, Ids().Count);
+        }
+
+        [Fact]
+        public void DifferentTextsAreNotSentAgainByTheNextEnd()
+        {
+            gate.SmsInsert("905551", "bir", DateTime.Now);
+            gate.SmsInsert("905552", "iki", DateTime.Now);
+            gate.End();
+            Insert("uc", "905553");
+            Assert.Single(Ids());
+            Assert.Equal(97, gateway.Credits);
+        }
     }
 }
