@@ -9,7 +9,7 @@ namespace ComApi.ClassProject.Operations
     {
         public string CreateXml(UserInfo userInfo)
         {
-            return RequestXml.ToText(RequestXml.Create(userInfo));
+            return RequestXml.Create(userInfo);
         }
     }
 }

@@ -1,5 +1,4 @@
 using ComApi.ClassProject.Classes;
-using System;
 using System.Globalization;
 using System.Xml.Linq;
 
@@ -16,22 +15,18 @@ namespace ComApi.ClassProject.Operations
         internal const string Rejected = "100";
 
         /// <summary>
-        /// Returns REQUEST holding USER, or null where the user name or password is null or empty.
+        /// Returns REQUEST holding USER and then the content, or Rejected where the user name or
+        /// password is null or empty.
         /// </summary>
-        internal static XElement Create(UserInfo userInfo)
+        internal static string Create(UserInfo userInfo, params object[] content)
         {
             if (string.IsNullOrEmpty(userInfo.Username) || string.IsNullOrEmpty(userInfo.Password))
             {
-                return null;
+                return Rejected;
             }
             return new XElement("REQUEST", new XElement("USER",
                 new XAttribute("name", userInfo.Username),
-                new XAttribute("password", userInfo.Password)));
-        }
-
-        internal static string ToText(XElement request)
-        {
-            return request == null ? Rejected : request.ToString(SaveOptions.DisableFormatting);
+                new XAttribute("password", userInfo.Password)), content).ToString(SaveOptions.DisableFormatting);
         }
 
         internal static XElement To(MessageContent message)

@@ -12,9 +12,12 @@ namespace ComApi.ClassProject.Operations
     {
         public string CreateXml(UserInfo userInfo, List<ResultOfSMSStatus> statuses)
         {
-            var request = statuses.Count > 0 ? RequestXml.Create(userInfo) : null;
-            request?.Add(statuses.Select(status => new XElement("STATUS", new XAttribute("id", status.MessageGuid))));
-            return RequestXml.ToText(request);
+            if (statuses.Count == 0)
+            {
+                return RequestXml.Rejected;
+            }
+            return RequestXml.Create(userInfo,
+                statuses.Select(status => new XElement("STATUS", new XAttribute("id", status.MessageGuid))));
         }
     }
 }

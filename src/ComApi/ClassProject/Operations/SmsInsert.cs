@@ -15,10 +15,12 @@ namespace ComApi.ClassProject.Operations
         /// </summary>
         public string CreateXmlForManyNumber(UserInfo userInfo, List<MessageContent> messages)
         {
-            var request = messages.Count > 0 ? RequestXml.Create(userInfo) : null;
-            request?.Add(new XElement("SMS", new XAttribute("text", messages[0].Message),
+            if (messages.Count == 0)
+            {
+                return RequestXml.Rejected;
+            }
+            return RequestXml.Create(userInfo, new XElement("SMS", new XAttribute("text", messages[0].Message),
                 messages.Select(RequestXml.To)));
-            return RequestXml.ToText(request);
         }
 
         /// <summary>
@@ -26,10 +28,12 @@ namespace ComApi.ClassProject.Operations
         /// </summary>
         public string CreateXmlForMultiMessage(UserInfo userInfo, List<MessageContent> messages)
         {
-            var request = messages.Count > 0 ? RequestXml.Create(userInfo) : null;
-            request?.Add(messages.Select(message => new XElement("SMS",
+            if (messages.Count == 0)
+            {
+                return RequestXml.Rejected;
+            }
+            return RequestXml.Create(userInfo, messages.Select(message => new XElement("SMS",
                 new XAttribute("text", message.Message), RequestXml.To(message))));
-            return RequestXml.ToText(request);
         }
     }
 }
