@@ -135,17 +135,17 @@ namespace GatewayStub
                 Date = DateTime.ParseExact((string)to.Attribute("date"), "yyyy-MM-dd HH:mm:ss",
                     CultureInfo.InvariantCulture)
             })).ToList();
-            var accepted = tos.Where(to => to.Number.Length > 0 && to.Number.All(char.IsAsciiDigit)).ToList();
-            if (accepted.Count > Credits)
+            var accepted = tos.Count(IsValid);
+            if (accepted > Credits)
             {
-                return Error("Not enough credits: " + accepted.Count + " needed, " + Credits + " held");
+                return Error("Not enough credits: " + accepted + " needed, " + Credits + " held");
             }
-            Credits -= accepted.Count;
+            Credits -= accepted;
             var reply = new List<XElement>();
             foreach (var to in tos)
             {
                 var id = "";
-                if (accepted.Contains(to))
+                if (IsValid(to))
                 {
                     id = Guid.NewGuid().ToString();
                     messages[id] = to;
@@ -154,6 +154,11 @@ namespace GatewayStub
                     new XAttribute("res", id == "" ? "invalid number" : "queued")));
             }
             return reply;
+        }
+
+        private static bool IsValid(Message message)
+        {
+            return message.Number.Length > 0 && message.Number.All(char.IsAsciiDigit);
         }
 
         private XElement Status(XElement status)
