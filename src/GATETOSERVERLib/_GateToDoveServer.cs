@@ -97,8 +97,8 @@ namespace GATETOSERVERLib
 
         /// <summary>
         /// Sends the queued request for the operation chosen last and stores the reply; on return
-        /// messageList is empty for grouped inserts and resultOfSMSStatusList holds the returned
-        /// statuses.
+        /// messageList is empty after an insert, resultOfSMSStatusList holds the returned
+        /// statuses and RequestErrors holds only this call's errors.
         /// </summary>
         public void End()
         {
@@ -160,6 +160,7 @@ namespace GATETOSERVERLib
             // only if a caller sets it to null.
             if (userInfo != null)
             {
+                RequestErrors = new List<RequestErrors>();
                 if (functionEnum == EnumHelper.SMSInsert)
                 {
                     messageInsertResponsesList = new List<MessageInsertResponses>();

@@ -166,6 +166,10 @@ namespace GATETOSERVERLib.Tests
             Assert.StartsWith("Not enough credits", gate.ErrorString(0));
             Assert.Empty(Ids());
             Assert.Equal(1, gateway.Credits);
+
+            gate.CreditBalance();
+            gate.End();
+            Assert.Equal(0, gate.ErrorOccurred);
         }
 
         [Fact]
