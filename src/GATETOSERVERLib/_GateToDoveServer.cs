@@ -107,26 +107,26 @@ namespace GATETOSERVERLib
             // while the stored paths use single ones.
             if(System.IO.File.Exists("C:\\\\Program Files\\\\Sms Gateway\\\\fyDovecl.ini"))
             {
-                IniFileFinder.folderPath = "C:\\Program Files\\Sms Gateway\\fyDovecl.ini";
-                IniFileFinder.filePath = "C:\\Program Files\\Sms Gateway";
+                IniFileFinder.filePath = "C:\\Program Files\\Sms Gateway\\fyDovecl.ini";
+                IniFileFinder.folderPath = "C:\\Program Files\\Sms Gateway";
                 IniFileFinder.iniFileFound = true;
             }
             else if (System.IO.File.Exists("C:\\\\Program Files (x86)\\\\Sms Gateway\\\\fyDovecl.ini"))
             {
-                IniFileFinder.folderPath = "C:\\Program Files (x86)\\Sms Gateway\\fyDovecl.ini";
-                IniFileFinder.filePath = "C:\\Program Files (x86)\\Sms Gateway";
+                IniFileFinder.filePath = "C:\\Program Files (x86)\\Sms Gateway\\fyDovecl.ini";
+                IniFileFinder.folderPath = "C:\\Program Files (x86)\\Sms Gateway";
                 IniFileFinder.iniFileFound = true;
             }
             else if (System.IO.File.Exists("C:\\\\Windows\\\\fyDovecl.ini"))
             {
-                IniFileFinder.folderPath = "C:\\Windows\\fyDovecl.ini";
-                IniFileFinder.filePath = "C:\\Windows";
+                IniFileFinder.filePath = "C:\\Windows\\fyDovecl.ini";
+                IniFileFinder.folderPath = "C:\\Windows";
                 IniFileFinder.iniFileFound = true;
             }
             else if (System.IO.File.Exists("C:\\\\fyDovecl.ini"))
             {
-                IniFileFinder.folderPath = "C:\\fyDovecl.ini";
-                IniFileFinder.filePath = "C:\\";
+                IniFileFinder.filePath = "C:\\fyDovecl.ini";
+                IniFileFinder.folderPath = "C:\\";
                 IniFileFinder.iniFileFound = true;
             }
             // iniFileFound is static and never reset in this method, so after one hit later calls

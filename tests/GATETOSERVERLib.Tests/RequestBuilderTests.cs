@@ -70,11 +70,11 @@ namespace GATETOSERVERLib.Tests
         [Fact]
         public void VeriOkuReadsAKeyOfItsSectionIgnoringCase()
         {
-            var previous = IniFileFinder.folderPath;
-            IniFileFinder.folderPath = Path.GetTempFileName();
+            var previous = IniFileFinder.filePath;
+            IniFileFinder.filePath = Path.GetTempFileName();
             try
             {
-                File.WriteAllLines(IniFileFinder.folderPath, new[] { "[SMS]", "SMSPack = 5", "[Zallera.com]", "server=127.0.0.1" });
+                File.WriteAllLines(IniFileFinder.filePath, new[] { "[SMS]", "SMSPack = 5", "[Zallera.com]", "server=127.0.0.1" });
                 Assert.Equal("5", IniFileFinder.VeriOku("SMS", "SMSPack"));
                 Assert.Equal("127.0.0.1", IniFileFinder.VeriOku("ZALLERA.COM", "Server"));
                 Assert.Equal("", IniFileFinder.VeriOku("ZALLERA.COM", "Server2"));
@@ -82,8 +82,8 @@ namespace GATETOSERVERLib.Tests
             }
             finally
             {
-                File.Delete(IniFileFinder.folderPath);
-                IniFileFinder.folderPath = previous;
+                File.Delete(IniFileFinder.filePath);
+                IniFileFinder.filePath = previous;
             }
         }
     }

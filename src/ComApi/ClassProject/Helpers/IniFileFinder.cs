@@ -11,25 +11,25 @@ namespace ComApi.ClassProject.Helpers
         /// <summary>
         /// The ini file's own path, as End stores it.
         /// </summary>
-        public static string folderPath = "";
+        public static string filePath = "";
         /// <summary>
         /// The folder that holds the ini file.
         /// </summary>
-        public static string filePath = "";
+        public static string folderPath = "";
         public static bool iniFileFound;
 
         /// <summary>
-        /// Returns the value of key under [section] in the file at folderPath, or "" where the
+        /// Returns the value of key under [section] in the file at filePath, or "" where the
         /// file, the section or the key is missing; names compare ignoring case.
         /// </summary>
         public static string VeriOku(string section, string key)
         {
-            if (!File.Exists(folderPath))
+            if (!File.Exists(filePath))
             {
                 return "";
             }
             var inSection = false;
-            foreach (var line in File.ReadAllLines(folderPath))
+            foreach (var line in File.ReadAllLines(filePath))
             {
                 var text = line.Trim();
                 if (text.StartsWith("[") && text.EndsWith("]"))
