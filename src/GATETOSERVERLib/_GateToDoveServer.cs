@@ -103,27 +103,26 @@ namespace GATETOSERVERLib
         public void End()
         {
             // The first matching location wins, and the order is Program Files, Program Files
-            // (x86), Windows, then the drive root. Each existence check uses doubled backslashes,
-            // while the stored paths use single ones.
-            if(System.IO.File.Exists("C:\\\\Program Files\\\\Sms Gateway\\\\fyDovecl.ini"))
+            // (x86), Windows, then the drive root.
+            if(System.IO.File.Exists("C:\\Program Files\\Sms Gateway\\fyDovecl.ini"))
             {
                 IniFileFinder.filePath = "C:\\Program Files\\Sms Gateway\\fyDovecl.ini";
                 IniFileFinder.folderPath = "C:\\Program Files\\Sms Gateway";
                 IniFileFinder.iniFileFound = true;
             }
-            else if (System.IO.File.Exists("C:\\\\Program Files (x86)\\\\Sms Gateway\\\\fyDovecl.ini"))
+            else if (System.IO.File.Exists("C:\\Program Files (x86)\\Sms Gateway\\fyDovecl.ini"))
             {
                 IniFileFinder.filePath = "C:\\Program Files (x86)\\Sms Gateway\\fyDovecl.ini";
                 IniFileFinder.folderPath = "C:\\Program Files (x86)\\Sms Gateway";
                 IniFileFinder.iniFileFound = true;
             }
-            else if (System.IO.File.Exists("C:\\\\Windows\\\\fyDovecl.ini"))
+            else if (System.IO.File.Exists("C:\\Windows\\fyDovecl.ini"))
             {
                 IniFileFinder.filePath = "C:\\Windows\\fyDovecl.ini";
                 IniFileFinder.folderPath = "C:\\Windows";
                 IniFileFinder.iniFileFound = true;
             }
-            else if (System.IO.File.Exists("C:\\\\fyDovecl.ini"))
+            else if (System.IO.File.Exists("C:\\fyDovecl.ini"))
             {
                 IniFileFinder.filePath = "C:\\fyDovecl.ini";
                 IniFileFinder.folderPath = "C:\\";
@@ -131,7 +130,7 @@ namespace GATETOSERVERLib
             }
             // iniFileFound is static and never reset in this method, so after one hit later calls
             // keep reading the ini file.
-            if (IniFileFinder.iniFileFound == true)
+            if (IniFileFinder.iniFileFound)
             {
 
                 

@@ -34,7 +34,6 @@ namespace GATETOSERVERLib.Tests
         public void Dispose()
         {
             gateway.Stop();
-            File.Delete("C:\\\\fyDovecl.ini");
             File.Delete("C:\\fyDovecl.ini");
             IniFileFinder.iniFileFound = false;
         }
@@ -54,13 +53,13 @@ namespace GATETOSERVERLib.Tests
         }
 
         /// <summary>
-        /// Writes the ini file under both names that End uses here, Server at the stand-in.
+        /// Writes the ini file that End finds at the drive root, here a file in the working
+        /// directory, with Server at the stand-in.
         /// </summary>
         private void WriteIni(int smsPack)
         {
             var text = "[SMS]\nSMSPack=" + smsPack + "\n[ZALLERA.COM]\nServer=" + server + "\nServer2=" + ClosedServer()
                 + "\nConnectTimeout=5000\nSendTimeout=5000\nReceiveTimeout=10000\n";
-            File.WriteAllText("C:\\\\fyDovecl.ini", text);
             File.WriteAllText("C:\\fyDovecl.ini", text);
         }
 
