@@ -2,6 +2,7 @@ using ComApi;
 using ComApi.ClassProject.Classes;
 using ComApi.ClassProject.Helpers;
 using ComApi.ClassProject.Operations;
+using GATETOSERVERLib.Classes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -147,7 +148,7 @@ namespace GATETOSERVERLib
             }
 
 
-            GATETOSERVERLib.Classes.ProgramParameters PP = new GATETOSERVERLib.Classes.ProgramParameters();
+            ProgramParameters PP = new ProgramParameters();
             PP.ConnectTimeout = ConnectTimeoutlocal;
             PP.SendTimeout = SendTimeoutlocal;
             PP.ReceiveTimeout = ReceiveTimeoutlocal;
@@ -169,14 +170,6 @@ namespace GATETOSERVERLib
                     {
                         if (messageList.Count > pack)
                         {
-                            // Ceiling division, for example 1700 messages with pack 800 gives 3
-                            // batches, but the loop below runs on the remaining count and does not
-                            // use it.
-                            var packCount = messageList.Count / pack;
-                            if (messageList.Count % pack != 0)
-                            {
-                                packCount++;
-                            }
                             // Each pass removes up to pack items from the front, so batches go out
                             // in queue order, for example 800, 800, then 100.
                             while (messageList.Count > 0)
@@ -483,8 +476,8 @@ namespace GATETOSERVERLib
                                         {
                                             resultOfSMSStatusList.Add(new ResultOfSMSStatus
                                             {
-                                                MessageGuid = item.Attributes["id"].Value.ToString(),
-                                                ResString = item.Attributes["res"].Value.ToString()
+                                                MessageGuid = item.Attributes["id"].Value,
+                                                ResString = item.Attributes["res"].Value
                                             });
                                         }
                                     }
@@ -536,8 +529,8 @@ namespace GATETOSERVERLib
                                 {
                                     resultOfSMSStatusList.Add(new ResultOfSMSStatus
                                     {
-                                        MessageGuid = item.Attributes["id"].Value.ToString(),
-                                        ResString = item.Attributes["res"].Value.ToString()
+                                        MessageGuid = item.Attributes["id"].Value,
+                                        ResString = item.Attributes["res"].Value
                                     });
                                 }
 
@@ -633,15 +626,9 @@ namespace GATETOSERVERLib
         public void SmsInsert(string number, string messageContent, DateTime dateTime)
         {
             functionEnum = EnumHelper.SMSInsert;
-            int messageLength = 0;
-            messageLength = messageContent.Length;
+            int messageLength = messageContent.Length;
             if (messageLength > messageLengthPack)
             {
-                var packCount = messageLength / messageLengthPack;
-                if (messageLength % messageLengthPack != 0)
-                {
-                    packCount++;
-                }
                 while (messageContent.Length > 0)
                 {
                     var write = messageContent.Substring(0, Math.Min(messageLengthPack, messageContent.Length));
@@ -667,7 +654,6 @@ namespace GATETOSERVERLib
                     }
 
                     messageList.Add(mC);
-                    mC = null;
 
                 }
             }
@@ -690,7 +676,6 @@ namespace GATETOSERVERLib
                     mC.Date = dateTime;
                 }
                 messageList.Add(mC);
-                mC = null;
             }
         }
 
@@ -716,7 +701,7 @@ namespace GATETOSERVERLib
                     {
                         smsRes = "";
                         smsGuid = "";
-                        return Convert.ToInt64(1);
+                        return 1;
                     }
                 }
                 else
@@ -766,7 +751,7 @@ namespace GATETOSERVERLib
             {
                 if (xmlValue.Count > 0)
                 {
-                    balanceValue = Convert.ToInt32(xmlValue[0].Attributes["res"].Value.ToString());
+                    balanceValue = Convert.ToInt32(xmlValue[0].Attributes["res"].Value);
                     return balanceValue;
                 }
                 else
@@ -831,7 +816,7 @@ namespace GATETOSERVERLib
                     {
                         smsRes = "";
                         smsGuid = "";
-                        return Convert.ToInt64(1);
+                        return 1;
                     }
                 }
                 else
@@ -873,7 +858,7 @@ namespace GATETOSERVERLib
             var xmlValue = xmlDocument.GetElementsByTagName("ID");
             if (xmlValue.Count > 0)
             {
-                return xmlValue[0].Attributes["res"].Value.ToString();
+                return xmlValue[0].Attributes["res"].Value;
             }
             else
             {
@@ -898,7 +883,7 @@ namespace GATETOSERVERLib
             var xmlValue = xmlDocument.GetElementsByTagName("ID");
             if (xmlValue.Count > 0)
             {
-                return xmlValue[0].Attributes["res"].Value.ToString();
+                return xmlValue[0].Attributes["res"].Value;
             }
             else
             {
