@@ -148,12 +148,12 @@ namespace GATETOSERVERLib
             }
 
 
-            ProgramParameters PP = new ProgramParameters();
-            PP.ConnectTimeout = ConnectTimeoutlocal;
-            PP.SendTimeout = SendTimeoutlocal;
-            PP.ReceiveTimeout = ReceiveTimeoutlocal;
-            PP.Server = Serverlocal;
-            PP.Server2 = Server2local;
+            ProgramParameters programParameters = new ProgramParameters();
+            programParameters.ConnectTimeout = ConnectTimeoutlocal;
+            programParameters.SendTimeout = SendTimeoutlocal;
+            programParameters.ReceiveTimeout = ReceiveTimeoutlocal;
+            programParameters.Server = Serverlocal;
+            programParameters.Server2 = Server2local;
 
             string smsXml = "";
             // userInfo is created with the instance, so the credentials error branch below runs
@@ -195,7 +195,7 @@ namespace GATETOSERVERLib
                                     // the reply from being fetched.
                                     xmlDocument.XmlResolver = null;
                                     xmlDocument.LoadXml(SendXML.SendXml(smsXml,
-                                        GetBaseLink() + smsInsertLink, PP));
+                                        GetBaseLink() + smsInsertLink, programParameters));
                                     smsXml = "";
                                     var XmlError = xmlDocument.GetElementsByTagName("ERROR");
                                     // Any ERROR element makes the whole batch count as failed, and
@@ -252,7 +252,7 @@ namespace GATETOSERVERLib
                             {
                                 xmlDocument = new XmlDocument();
                                 xmlDocument.XmlResolver = null;
-                                xmlDocument.LoadXml(SendXML.SendXml(smsXml, GetBaseLink() + smsInsertLink, PP));
+                                xmlDocument.LoadXml(SendXML.SendXml(smsXml, GetBaseLink() + smsInsertLink, programParameters));
                                 smsXml = "";
                                 var XmlError = xmlDocument.GetElementsByTagName("ERROR");
                                 if (XmlError.Count < 1)
@@ -319,7 +319,7 @@ namespace GATETOSERVERLib
                                     xmlDocument = new XmlDocument();
                                     xmlDocument.XmlResolver = null;
                                     xmlDocument.LoadXml(SendXML.SendXml(smsXml,
-                                        GetBaseLink() + smsInsertLink, PP));
+                                        GetBaseLink() + smsInsertLink, programParameters));
                                     smsXml = "";
                                     var XmlError = xmlDocument.GetElementsByTagName("ERROR");
                                     if (XmlError.Count < 1)
@@ -367,7 +367,7 @@ namespace GATETOSERVERLib
                                 xmlDocument = new XmlDocument();
                                 xmlDocument.XmlResolver = null;
                                 xmlDocument.LoadXml(SendXML.SendXml(smsXml,
-                                    GetBaseLink() + smsInsertLink, PP));
+                                    GetBaseLink() + smsInsertLink, programParameters));
                                 smsXml = "";
                                 var XmlError = xmlDocument.GetElementsByTagName("ERROR");
                                 if (XmlError.Count < 1)
@@ -416,8 +416,8 @@ namespace GATETOSERVERLib
                         xmlDocument.XmlResolver = null;
                         // The request is sent twice; only the second reply is kept in
                         // balanceResult.
-                        xmlDocument.LoadXml(SendXML.SendXml(smsXml, GetBaseLink() + smsCreditBalanceLink, PP));
-                        balanceResult = SendXML.SendXml(smsXml, GetBaseLink() + smsCreditBalanceLink, PP);
+                        xmlDocument.LoadXml(SendXML.SendXml(smsXml, GetBaseLink() + smsCreditBalanceLink, programParameters));
+                        balanceResult = SendXML.SendXml(smsXml, GetBaseLink() + smsCreditBalanceLink, programParameters);
                     }
                     else
                     {
@@ -466,7 +466,7 @@ namespace GATETOSERVERLib
                                     xmlDocument = new XmlDocument();
                                     xmlDocument.XmlResolver = null;
                                     xmlDocument.LoadXml(SendXML.SendXml(smsXml, GetBaseLink() + smsStatusLink,
-                                        PP));
+                                        programParameters));
                                     smsXml = "";
                                     var errorElement = xmlDocument.GetElementsByTagName("ERROR");
                                     var statusElement = xmlDocument.GetElementsByTagName("STATUS");
@@ -519,7 +519,7 @@ namespace GATETOSERVERLib
                             xmlDocument = new XmlDocument();
                             xmlDocument.XmlResolver = null;
                             xmlDocument.LoadXml(SendXML.SendXml(smsXml,
-                                GetBaseLink() + smsStatusLink, PP));
+                                GetBaseLink() + smsStatusLink, programParameters));
                             smsXml = "";
                             var xmlError = xmlDocument.GetElementsByTagName("ERROR");
                             var xmlStatus = xmlDocument.GetElementsByTagName("STATUS");
@@ -564,7 +564,7 @@ namespace GATETOSERVERLib
                     smsXml = new IdentityCheck().CreateXml(userInfo);
                     if (smsXml != "100")
                     {
-                        result = SendXML.SendXml(smsXml, GetBaseLink() + smsOriginatorLink, PP);
+                        result = SendXML.SendXml(smsXml, GetBaseLink() + smsOriginatorLink, programParameters);
                     }
                     else
                     {
@@ -581,7 +581,7 @@ namespace GATETOSERVERLib
                     smsXml = new NoteCheck().CreateXml(userInfo);
                     if (smsXml != "100")
                     {
-                        result = SendXML.SendXml(smsXml, GetBaseLink() + smsNoteCheckLink, PP);
+                        result = SendXML.SendXml(smsXml, GetBaseLink() + smsNoteCheckLink, programParameters);
                     }
                     else
                     {
@@ -631,51 +631,51 @@ namespace GATETOSERVERLib
             {
                 while (messageContent.Length > 0)
                 {
-                    var write = messageContent.Substring(0, Math.Min(messageLengthPack, messageContent.Length));
-                    messageContent = messageContent.Remove(0, write.Length);
-                    var mC = new MessageContent();
-                    mC.Message = write;
-                    mC.Number = number;
-                    var result = dateTime.CompareTo(DateTime.Now);
+                    var chunk = messageContent.Substring(0, Math.Min(messageLengthPack, messageContent.Length));
+                    messageContent = messageContent.Remove(0, chunk.Length);
+                    var message = new MessageContent();
+                    message.Message = chunk;
+                    message.Number = number;
+                    var comparison = dateTime.CompareTo(DateTime.Now);
                     // CompareTo returns negative, zero or positive, so "< 1" already covers
                     // equality. Any date not in the future is sent immediately, and the two
                     // branches below only ever take future dates.
-                    if (result < 1)
+                    if (comparison < 1)
                     {
-                        mC.Date = DateTime.Now;
+                        message.Date = DateTime.Now;
                     }
-                    else if (result == 0)
+                    else if (comparison == 0)
                     {
-                        mC.Date = dateTime;
+                        message.Date = dateTime;
                     }
-                    else if (result > 0)
+                    else if (comparison > 0)
                     {
-                        mC.Date = dateTime;
+                        message.Date = dateTime;
                     }
 
-                    messageList.Add(mC);
+                    messageList.Add(message);
 
                 }
             }
             else
             {
-                var mC = new MessageContent();
-                mC.Message = messageContent;
-                mC.Number = number;
-                var result = dateTime.CompareTo(DateTime.Now);
-                if (result < 1)
+                var message = new MessageContent();
+                message.Message = messageContent;
+                message.Number = number;
+                var comparison = dateTime.CompareTo(DateTime.Now);
+                if (comparison < 1)
                 {
-                    mC.Date = DateTime.Now;
+                    message.Date = DateTime.Now;
                 }
-                else if (result == 0)
+                else if (comparison == 0)
                 {
-                    mC.Date = dateTime;
+                    message.Date = dateTime;
                 }
-                else if (result > 0)
+                else if (comparison > 0)
                 {
-                    mC.Date = dateTime;
+                    message.Date = dateTime;
                 }
-                messageList.Add(mC);
+                messageList.Add(message);
             }
         }
 
