@@ -899,7 +899,7 @@ namespace GATETOSERVERLib
         /// <summary>
         /// The index is ignored, and only the first recorded error is returned; "0" means no error.
         /// </summary>
-        public string ErrorString(Int64 index)
+        public string ErrorString(long index)
         {
             if (RequestErrors.Count > 0)
             {

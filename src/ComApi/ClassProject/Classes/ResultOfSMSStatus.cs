@@ -1,5 +1,3 @@
-using System;
-
 namespace ComApi.ClassProject.Classes
 {
     /// <summary>
@@ -10,7 +8,7 @@ namespace ComApi.ClassProject.Classes
         /// <summary>
         /// Holds the queued GUID before a status send and the returned id after it.
         /// </summary>
-        public String MessageGuid { get; set; }
+        public string MessageGuid { get; set; }
         public string ResString { get; set; }
     }
 }
